@@ -202,9 +202,9 @@ namespace AllaZo
 		public bool ReadBuffer()
 		{
 			Data = new DataStruct();
-			// PeekChar returning -1 means the current file is used up, so reading moves on to the
-			// next file in the list.
-			if ((FileBuffer != null)&&(FileBuffer.PeekChar()==-1))
+			// Once the stream of the current file is used up, reading moves on to the next file in
+			// the list.
+			if ((FileBuffer != null)&&(FileBuffer.BaseStream.Position>=FileBuffer.BaseStream.Length))
 			{
 				CloseFileData();
 				numfile++;

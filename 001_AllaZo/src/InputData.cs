@@ -203,10 +203,11 @@ namespace AllaZo
 		/// </summary>
 		public InputData(string nom,int num_channel,bool graphics)
 		{
-			// With graphics false, labeldate is never created, so the Text assignment below
-			// throws.
+			// sans graphisme, seul le label qui garde le nom court du répertoire est créé
 			if (graphics)
 				InitializeComponent();
+			else
+				this.labeldate = new Label();
 			directoryname = nom;
 			DirectoryInfo mydir = new DirectoryInfo(nom);
 			this.labeldate.Text = mydir.Name;

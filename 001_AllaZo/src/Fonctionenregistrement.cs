@@ -214,6 +214,9 @@ public class ASCIIConvert:CConvert
 {
 	public ASCIIConvert(String namefile)
 	{
+		// champs séparés par une tabulation, nombres au format de la culture en cours
+		separator = "\t";
+		CreateOpenFile(namefile);
 	}
 }
 }

@@ -37,6 +37,52 @@ namespace AllaZo
 		}
     }
   /// <summary>
+  /// donnée pour les entetes de fichier dsc
+  /// </summary>
+  public struct DSCFile
+    {
+		/// numéro du canal
+		public int num_channel;
+		/// nom du canal
+		public string name_channel;
+		/// unité du canal
+		public string unit_channel;
+		/// coefficient multiplicateur
+		public float factor;
+		/// valeur ajoutée
+		public float add;
+		/// type de donnée : 0 entier, 1 réel, 2 GPS
+		public int type;
+		/// indique une erreur de lecture du fichier
+		public bool erreur;
+    }
+  /// <summary>
+  /// position GPS d'une donnée
+  /// </summary>
+  public struct GPSData
+    {
+		public double latitude;
+		public double longitude;
+		public double altitude;
+		/// indique si l'altitude est renseignée
+		public bool altitudeval;
+    }
+  /// <summary>
+  /// donnée lue dans un fichier dat
+  /// </summary>
+  public struct DataStruct
+    {
+		public int seconde;
+		public int microseconde;
+		/// type de donnée, celui du fichier dsc
+		public int type;
+		public float valeur;
+		public short flag;
+		/// indique que la donnée est présente sur la ligne écrite
+		public bool DataPresent;
+		public GPSData GPS;
+    }
+  /// <summary>
   /// permet les diverses lecture dans les fichiers des données
   /// </summary>
   public class FileDecode

@@ -1,4 +1,7 @@
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using AllaZo;
 using TorneLixDataConvertFull;
 using Xunit;
@@ -35,6 +38,39 @@ namespace Tests
 				Assert.False(selection.ReadBuffer());
 				selection.CloseFileData();
 			}
+		}
+
+		[Fact]
+		public void Program_convertit_les_canaux_coches()
+		{
+			string a = Fichiers.Dossier("acq", "a"), racine = Path.GetDirectoryName(a), b = Path.Combine(racine, "b");
+			Directory.CreateDirectory(b);
+			Fichiers.Canal(a, 3, 86400, 172800);
+			Fichiers.Canal(a, 5, 86400);
+			Fichiers.Canal(b, 3, 259200);
+			File.WriteAllText(Path.Combine(b, "notes.txt"), "");
+			string sortie = Path.Combine(Path.GetDirectoryName(racine), "out.csv");
+			using (Program fenetre = new Program(racine, sortie))
+			{
+				fenetre.Show();
+				InputData[] lignes = fenetre.Controls.OfType<InputData>().ToArray();
+				Assert.Equal(new string[] { "a", "b" }, lignes.Select(l => l.DirectoryNameShort).ToArray());
+				lignes[0].All_Click(true);
+				lignes[1].CheckchannelClick(3, true);
+				lignes[1].CheckchannelClick(3, false);
+				lignes[1].CheckchannelClick(3, true);
+				// survol de la case du canal 5
+				typeof(Control).GetMethod("OnMouseHover", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(lignes[0].Controls.Find("checkbox5", true)[0], new object[] { System.EventArgs.Empty });
+				Assert.StartsWith("a : V5 (V), 1 lignes", fenetre.Text);
+				fenetre.Controls.OfType<Button>().Single().PerformClick();
+				Assert.StartsWith("3 lignes", fenetre.Text);
+			}
+			Assert.Equal(new string[] {
+				"ADC Flag 4;ADC Date 4;V3 (V);ADC Flag 6;ADC Date 6;V5 (V);",
+				"0;25570;86400;0;25570;86400;",
+				"0;25571;172800;;;;",
+				"0;25572;259200;;;;" }, File.ReadAllLines(sortie));
 		}
 	}
 }

@@ -97,9 +97,10 @@ namespace AllaZo
       		DSCFile result = new DSCFile ();
 		if (filename.Extension == ".dsc")
 		{
+			Stream myfile = null;
         		 try
         		 {	// on ouvre le fichier
-               			Stream myfile = filename.OpenRead();
+               			myfile = filename.OpenRead();
                			BinaryReader br = new BinaryReader(myfile);
                			result.num_channel		=br.ReadInt32();
 					// The name and unit fields are each 52 bytes, NUL-padded.
@@ -119,6 +120,11 @@ namespace AllaZo
 				// erreur before using the result.
 				result.erreur = true;
           		}
+			finally
+			{
+				// le fichier est fermé, lu ou non
+				if (myfile != null) myfile.Close();
+			}
 			}
 		return result;
     	}
@@ -148,9 +154,10 @@ namespace AllaZo
 					taille = DATFile.taille_paquet_data;
 					result.type = false;
 				}
+				Stream myfile = null;
 				try
 	 			{
-					Stream myfile = File.OpenRead(myfileinfo.FullName);
+					myfile = File.OpenRead(myfileinfo.FullName);
 					BinaryReader br = new BinaryReader(myfile);
 					seconde = br.ReadInt32();
 					microseconde = br.ReadInt32();
@@ -172,6 +179,11 @@ namespace AllaZo
 	 			{
 			
 	 			}
+				finally
+				{
+					// le fichier est fermé, lu ou non
+					if (myfile != null) myfile.Close();
+				}
 			}
 			return result;
 		}

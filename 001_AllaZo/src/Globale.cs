@@ -35,12 +35,14 @@ namespace AllaZo
 							mydriversearch=mydriversearch.ToUpper().Replace("\\","");
 
 							// myinfo est la reference ManagementObject du disque
-							ManagementObject myinfo = new ManagementObject ("Win32_LogicalDisk.DeviceId=\""+mydriversearch+"\"");
-
+							// (libéré dès la lecture faite)
+							using (ManagementObject myinfo = new ManagementObject ("Win32_LogicalDisk.DeviceId=\""+mydriversearch+"\""))
+							{
 							// On lit l'espace libre du disque
 							ulong Pespace =Convert.ToUInt64( myinfo["FreeSpace"]);
 							result = FormatSpace(Pespace);
 							return result;
+							}
           					}
 						catch
 						{

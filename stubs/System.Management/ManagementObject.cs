@@ -8,7 +8,7 @@ namespace System.Management
 	/// <summary>
 	/// objet WMI désigné par son chemin
 	/// </summary>
-	public class ManagementObject
+	public class ManagementObject : IDisposable
 	{
 		private string deviceid;
 
@@ -35,6 +35,12 @@ namespace System.Management
 				}
 				throw new DriveNotFoundException(deviceid);
 			}
+		}
+		/// <summary>
+		/// rien à libérer : le stand-in ne garde aucune ressource
+		/// </summary>
+		public void Dispose()
+		{
 		}
 	}
 }

@@ -246,7 +246,7 @@ namespace AllaZo
 					// An index past the end yields null rather than an exception; a negative index
 					// still throws.
 					if (index < base.Count)
-						return (Channel)(base[index] !=null ? (Channel)base[index] :  null);
+						return (Channel)base[index];
 					else return null;
 				}
 			}

@@ -30,7 +30,7 @@ namespace AllaZo
 		DateTime dtStart = new DateTime(1900, 1,1,0,0,0,new JulianCalendar());
 		DateTime dtEnd = new DateTime(1970,1,1,0,0,0,new JulianCalendar());
 
-		return ((TimeSpan)(dtEnd-dtStart)).TotalDays;
+		return (dtEnd-dtStart).TotalDays;
 	}
   }
 

@@ -181,8 +181,7 @@ namespace AllaZo
 			// reports the end of the channel.
 			if (numfile<filenames.Count)
 			{
-        				Stream sm = File.OpenRead(filenames[numfile]);
-        				FileBuffer = new BinaryReader(sm);
+        				FileBuffer = new BinaryReader(File.OpenRead(filenames[numfile]));
 			}
 		}
     		/// <summary>
@@ -282,8 +281,7 @@ namespace AllaZo
 			{
 				// A channel built this way has no files, so its DataInfo.debut is the default
 				// DateTime and it sorts before any channel whose data has been read.
-				Channel newchannel = new Channel(numchannel);
-				Add(newchannel);
+				Add(new Channel(numchannel));
 			}
 			/// <summary>
 			/// recherche un canal cherché dans une liste et retourne l'index de celui-ci

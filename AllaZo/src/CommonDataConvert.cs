@@ -224,8 +224,7 @@ namespace AllaZo
 	    /// </summary>
 	    private static short FlagReturn(int microseconde)
 	    {
-	        short myflag = Convert.ToInt16((microseconde & 0xE0000000)>>29);
-	        return myflag;
+	        return Convert.ToInt16((microseconde & 0xE0000000)>>29);
 	    }
   /// <summary> 
 	/// lit les données depuis les buffers dans la structure de données interne

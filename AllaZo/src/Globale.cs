@@ -13,8 +13,6 @@ namespace AllaZo
 		
 		public static string Calcul_Disque_Restant(string chemin)
 		{
-      			string result;
-
       			int pos=chemin.LastIndexOf("\\");
       			if (pos!= -1)
       			{
@@ -39,9 +37,7 @@ namespace AllaZo
 							using (ManagementObject myinfo = new ManagementObject ("Win32_LogicalDisk.DeviceId=\""+mydriversearch+"\""))
 							{
 							// On lit l'espace libre du disque
-							ulong Pespace =Convert.ToUInt64( myinfo["FreeSpace"]);
-							result = FormatSpace(Pespace);
-							return result;
+							return FormatSpace(Convert.ToUInt64( myinfo["FreeSpace"]));
 							}
           					}
 						catch
@@ -51,8 +47,7 @@ namespace AllaZo
 					}
 				}
       			}
-      			result ="?";
-      			return result;
+      			return "?";
 		}
 		
 		

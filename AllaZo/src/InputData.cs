@@ -387,9 +387,8 @@ namespace AllaZo
 			if (this.OnChannelSelect != null)
 	  			this.OnChannelSelect(sender,args);
 		}
-		catch (Exception mye)
+		catch
 		{
-		string mymsg =  mye.Message;
 		}
 		}
 
@@ -409,9 +408,8 @@ namespace AllaZo
 			if (this.OnMouseHoverChannel != null)
 	  			this.OnMouseHoverChannel(sender,args);
 		}
-		catch (Exception mye)
+		catch
 		{
-		string mymsg =  mye.Message;
 		}
 		}
 		/// <summary>
@@ -515,8 +513,7 @@ namespace AllaZo
 			// index.
 			if (mypos == -1)
 			{
-				InputData mydata = new InputData(name,nbchannel);
-				mypos = List.Add(mydata);
+				mypos = List.Add(new InputData(name,nbchannel));
 			}
 			return mypos;
 		}

@@ -54,14 +54,7 @@ namespace TorneLixDataConvertFull
 					// A channel whose ReadBuffer returns false is exhausted; skip to the next one
 					// and recurse, so empty channels are passed over until one yields data.
 					Index++;
-					if (this.ReadBuffer())
-					{
-						return true;
-					} 
-					else 
-					{
-						return false;
-					}
+					return this.ReadBuffer();
 				}
 				
 				

@@ -35,7 +35,7 @@ namespace Tests
 			Assert.Equal(new DateTime(1970, 1, 2, 0, 0, 2, 500), dat.fin);
 			Assert.Equal(3, dat.GetNbData());
 			// GPS : paquets de 20 octets, le paquet partiel de la fin ne compte pas
-			dat = FileDecode.GetInfoFileData(Fichiers.Dat(Path.Combine(dossier, "24.dat"), 86400, 0, 1, 2, 3, 86460, 0, 1, 2, 3, 7), 24);
+			dat = FileDecode.GetInfoFileData(Fichiers.Dat(Path.Combine(dossier, "24.dat"), 86400, 0, 1, 2, 3, 86460, 0, 1, 2, 3, 7), Config.ChannelGps);
 			Assert.True(dat.type);
 			Assert.Equal(new DateTime(1970, 1, 2), dat.debut);
 			Assert.Equal(2, dat.GetNbData());
@@ -152,7 +152,7 @@ namespace Tests
 			DSCFile adc = new DSCFile(), gps = new DSCFile();
 			adc.name_channel = "Temp";
 			adc.unit_channel = "C";
-			gps.num_channel = 24;
+			gps.num_channel = Config.ChannelGps;
 			gps.type = 2;
 			sortie.WriteEnTete(new DSCFile[] { adc, gps });
 			DataStruct[] ligne = new DataStruct[2];
@@ -223,7 +223,7 @@ namespace Tests
 			InputData ligne = lignes[pos];
 			Assert.Equal("2026-03-01", ligne.DirectoryNameShort);
 			Assert.Equal(3, ligne.AddChannel(3, new FileInfo(Path.Combine(dossier, "3.dat"))));
-			Assert.Equal(-1, ligne.AddChannel(25, new FileInfo(Path.Combine(dossier, "3.dat"))));
+			Assert.Equal(-1, ligne.AddChannel(Config.NbChannelMax, new FileInfo(Path.Combine(dossier, "3.dat"))));
 			Assert.Equal(-1, ligne.AddChannel(-1, new FileInfo(Path.Combine(dossier, "3.dat"))));
 			ligne.FirstColumnWidth = 100;
 			ligne.ColumnWidth = 20;
